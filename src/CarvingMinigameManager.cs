@@ -49,6 +49,16 @@ public class CarvingMinigameManager : MonoBehaviour
 
         Debug.Log("Player won the maze!");
 
+        // Fade the maze out when its generator carries the win animation
+        if (mazeGenerator != null)
+        {
+            CarvingWinAnimation winAnimation = mazeGenerator.GetComponent<CarvingWinAnimation>();
+            if (winAnimation != null)
+            {
+                winAnimation.PlayFadeOut();
+            }
+        }
+
         gameManager.carvingToNext(delayTime);
     }
 

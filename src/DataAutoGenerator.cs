@@ -93,7 +93,7 @@ public class DataAutoGenerator : MonoBehaviour
         return "...";
     }
 
-    public void EvaluateMask(int playerEye, int playerPattern, int playerCosmetic)
+    public int EvaluateMask(int playerEye, int playerPattern, int playerCosmetic)
     {
         int score = 0;
 
@@ -106,5 +106,7 @@ public class DataAutoGenerator : MonoBehaviour
         if (score == 3) Debug.Log("Perfect Mask!");
         else if (score == 0) Debug.Log("They hate it.");
         else Debug.Log("You got " + score + " out of 3 right.");
+
+        return score;
     }
 }
