@@ -50,12 +50,12 @@ public abstract class ShopTest
     /// <summary>A straight tunnel along y = 0 from x = -7 to the goal at x = 7; the pen starts at its left end.</summary>
     protected void StartStraightCarving()
     {
+        scene.pen.jitterAmount = 0;
         scene.maze.wiggleChaos = 0;
         scene.maze.startYRange = scene.maze.endYRange = new Vector2Int(0, 0);
         TakeOrder();
         Do("press Eye 0", "press Eye Next");
         Run(0.1f);
-        scene.pen.jitterAmount = 0;
     }
 
     /// <summary>One horizontal stroke across the painting's 128 x 128 detection area at screen height y.</summary>
