@@ -42,10 +42,28 @@ public class CarvingTests : ShopTest
     }
 
     [Fact]
+    public void MazeWithNoPathToTheEndSpawnsNothingAndCellsColourWhenTouched()
+    {
+        scene.maze.endX = 9;
+        scene.maze.GenerateMaze();
+        Assert.Equal(0, scene.maze.transform.childCount);
+
+        MazeCell goal = Object.Instantiate(scene.maze.cellPrefab, Vector3.zero, Quaternion.identity, null).GetComponent<MazeCell>();
+        goal.SetAsGoal();
+        Assert.Equal(Color.green, goal.cellBackground.color);
+        goal.MarkAsTouched();
+        Assert.Equal(Color.gold, goal.cellBackground.color);
+        Assert.True(goal.HasBeenTouched());
+    }
+
+    [Fact]
     public void PenMovesWithTheAxesBouncesOffWallsAndReachingTheGoalMovesOn()
     {
-        StartStraightCarving();
         PenController pen = scene.pen;
+        Run(0.1f);
+        Assert.False(pen.GetComponentInChildren<SpriteRenderer>().enabled);
+        Assert.False(pen.GetComponent<Rigidbody2D>().simulated);
+        StartStraightCarving();
         CarveQualitySystem quality = scene.quality;
         Assert.Equal(new Vector3(-7, 0, 0), pen.transform.position);
         Assert.True(quality.qualityScoreForCarving.gameObject.activeInHierarchy);

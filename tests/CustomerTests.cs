@@ -59,6 +59,15 @@ public class CustomerTests : ShopTest
     }
 
     [Fact]
+    public void OnlyTheFirstGameManagerDrivesTheFlow()
+    {
+        GameManager second = new GameObject("SecondManager").AddComponent<GameManager>();
+        Run(0.05f);
+        Assert.Same(scene.gameManager, GameManager.Instance);
+        Assert.False(second);
+    }
+
+    [Fact]
     public void NextCustomerIsIgnoredWhileTheCustomerIsWalking()
     {
         Run(1);
