@@ -153,12 +153,10 @@ namespace UnityEngine
     public class Collision2D
     {
         public GameObject gameObject { get; }
-        public Collider2D collider { get; }
         public ContactPoint2D[] contacts { get; }
 
         internal Collision2D(Collider2D other, Vector2 normal)
         {
-            collider = other;
             gameObject = other.gameObject;
             contacts = new[] { new ContactPoint2D { normal = normal } };
         }
