@@ -267,11 +267,9 @@ public class ShopScene
         Frames(1);
     }
 
-    static GameObject[] Active() => Host.Objects.Where(g => g.activeInHierarchy).ToArray();
-
     static void Press(string name)
     {
-        Button button = Active().Where(g => g.name == name).Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b != null);
+        Button button = Host.Live().Where(g => g.name == name).Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b != null);
         if (button == null) Console.WriteLine("no active button " + name);
         else if (!button.interactable) Console.WriteLine(name + " is not interactable");
         else button.onClick.Invoke();
@@ -279,7 +277,7 @@ public class ShopScene
 
     static void Show()
     {
-        foreach (GameObject g in Active())
+        foreach (GameObject g in Host.Live())
         {
             TMP_Text text = g.GetComponent<TMP_Text>();
             Button button = g.GetComponent<Button>();
@@ -294,11 +292,11 @@ public class ShopScene
 
     static void Where(string prefix)
     {
-        foreach (GameObject g in Active().Where(g => g.name.StartsWith(prefix))) Console.WriteLine($"{g.name} {g.transform.position}");
+        foreach (GameObject g in Host.Live().Where(g => g.name.StartsWith(prefix))) Console.WriteLine($"{g.name} {g.transform.position}");
     }
 
     // Sets a field as the scene loader does, private [SerializeField] fields included.
-    static void Wire(object target, string field, object value)
+    public static void Wire(object target, string field, object value)
     {
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
     }

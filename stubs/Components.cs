@@ -190,7 +190,7 @@ namespace EngineStandIn
                 BoxCollider2D own = body.GetComponent<BoxCollider2D>();
                 if (own == null || !colliders.Contains(own)) continue;
 
-                foreach (BoxCollider2D other in colliders.Cast<BoxCollider2D>().ToList())
+                foreach (BoxCollider2D other in colliders)
                 {
                     if (other.gameObject == body.gameObject || !body.gameObject.activeInHierarchy) continue;
                     Vector2 d = body.transform.position - other.transform.position;

@@ -378,7 +378,8 @@ namespace EngineStandIn
         static List<MonoBehaviour> Running() => components.OfType<MonoBehaviour>().ToList();
         static bool Runs(Behaviour b) => !b.destroyed && b.enabled && b.gameObject.activeInHierarchy;
 
-        internal static IEnumerable<GameObject> Live() => objects.Where(g => g.activeInHierarchy).ToList();
+        /// <summary>The objects that are active in the hierarchy, in the order created.</summary>
+        public static IEnumerable<GameObject> Live() => objects.Where(g => g.activeInHierarchy).ToList();
 
         internal static IEnumerable<GameObject> Subtree(GameObject root)
         {

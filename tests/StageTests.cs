@@ -13,9 +13,6 @@ public class StageTests : ShopTest
         return scene.painter;
     }
 
-    static void Set(object target, string field, object value) =>
-        target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
-
     [Fact]
     public void PaintingMarksTheTextureUsesPaintCountsCoverageAndUnlocksSubmitAt80Percent()
     {
@@ -184,14 +181,14 @@ public class StageTests : ShopTest
         };
         foreach (var c in cases)
         {
-            Set(fit, "fitMode", c.mode);
-            Set(fit, "maintainAspectRatio", c.keepAspect);
+            ShopScene.Wire(fit, "fitMode", c.mode);
+            ShopScene.Wire(fit, "maintainAspectRatio", c.keepAspect);
             fit.FitSprite();
             Assert.Equal(new Vector3(c.x, c.y, 1), fit.transform.localScale);
         }
-        Set(fit, "fitMode", SpriteAutoFit.FitMode.FillScreen);
-        Set(fit, "useScaleLimits", true);
-        Set(fit, "maxScale", 3f);
+        ShopScene.Wire(fit, "fitMode", SpriteAutoFit.FitMode.FillScreen);
+        ShopScene.Wire(fit, "useScaleLimits", true);
+        ShopScene.Wire(fit, "maxScale", 3f);
         fit.FitSprite();
         Assert.Equal(new Vector3(3, 3, 1), fit.transform.localScale);
 
