@@ -64,8 +64,8 @@ public class Dialogue : MonoBehaviour
     {
         IsRequestShown = false;
 
-        // Line 0: Greeting
-        string greeting = database.startingLines[Random.Range(0, database.startingLines.Length)];
+        // Line 0: Greeting; an empty pool gives "..." like the request's phrase pools
+        string greeting = database.startingLines.Length > 0 ? database.startingLines[Random.Range(0, database.startingLines.Length)] : "...";
 
         // Line 1: Full 3-part request sentence combined in order
         string requestSentence = generator.GenerateFullRequest();
@@ -106,8 +106,8 @@ public class Dialogue : MonoBehaviour
 
     private void PrepareFarewellLine()
     {
-        // Closing/Farewell line
-        string farewell = database.endingLines[Random.Range(0, database.endingLines.Length)];
+        // Closing/Farewell line; an empty pool gives "..."
+        string farewell = database.endingLines.Length > 0 ? database.endingLines[Random.Range(0, database.endingLines.Length)] : "...";
         lines = new string[] { farewell };
     }
 
@@ -164,7 +164,7 @@ public class Dialogue : MonoBehaviour
     {
         index = 0;
         dialogueTextContentComponent.text = string.Empty;
-        dialogueSpeakerNameTextComponent.text = database.names[Random.Range(0, database.names.Length)];
+        dialogueSpeakerNameTextComponent.text = database.names.Length > 0 ? database.names[Random.Range(0, database.names.Length)] : string.Empty;
 
         StartCoroutine(TypeLine());
     }
@@ -199,11 +199,10 @@ public class Dialogue : MonoBehaviour
         if (index < lines.Length - 1)
         {
             index++;
-            // Mark request as shown when moving to the request line
+            // The request line only starts typing here; TypeLine marks it shown once it is fully visible
             if (currentState == DialogueState.GreetingWithRequest && index == 1)
             {
-                // Marked shown as soon as the request starts typing, before it is fully visible.
-                IsRequestShown = true;
+                IsRequestShown = false;
             }
             dialogueTextContentComponent.text = string.Empty;
             StartCoroutine(TypeLine());

@@ -377,8 +377,8 @@ public class GameManager : MonoBehaviour
         if (humanSequenceManager != null)
         {
             humanSequenceManager.TriggerNextHuman();
-            // Gives the swap routine time to walk the old customer out (it waits 1.5 s) before
-            // satisfaction is reset.
+            // Gives the swap routine time to walk the old customer out (it waits at least 1.5 s,
+            // until the exit walk ends) before satisfaction is reset.
             yield return new WaitForSeconds(2f);
         }
 

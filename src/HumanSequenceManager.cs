@@ -94,9 +94,13 @@ public class HumanSequenceManager : MonoBehaviour
     private IEnumerator SwapHumanRoutine()
     {
         stageManager.MoveMiddleToRight();
-        // 1.5 s must cover the exit walk; at walkSpeed 1 the 2.5-unit walk from the middle takes
-        // 2.5 s, so the teleport happens before the exit ends.
+        // Waits at least 1.5 s and until the exit walk has ended (2.5 s at walkSpeed 1), so the
+        // customer never reappears mid-exit.
         yield return new WaitForSeconds(1.5f);
+        while (stageManager.currentState == CharacterStageManager.MovementState.MovingToExit)
+        {
+            yield return null;
+        }
 
         transform.position = new Vector3(stageManager.leftEntranceX, stageManager.floorY, 0);
         bodyGFX.localRotation = Quaternion.identity;

@@ -52,13 +52,12 @@ public class MaskPainter : MonoBehaviour
         rectTransform = drawImage.rectTransform;
 
         // Create new texture
-        drawTxt = new Texture2D(1024, 1024, TextureFormat.RGBA32, false);
+        drawTxt = new Texture2D(textureSize, textureSize, TextureFormat.RGBA32, false);
         // Point filtering keeps brush edges hard so the alpha test in IsCellPainted sees crisp
         // pixels.
         drawTxt.filterMode = FilterMode.Point;
 
-        // ClearTexture fills textureSize squared pixels, so textureSize must match the texture's
-        // real dimensions or SetPixels gets a wrong-length array.
+        // ClearTexture fills textureSize squared pixels, which the texture above holds.
         ClearTexture();
 
         drawImage.texture = drawTxt;
@@ -66,8 +65,8 @@ public class MaskPainter : MonoBehaviour
         // Setup grid based on texture size
         gridW = textureSize / gridSize;
         gridH = textureSize / gridSize;
-        // Grid dimensions come from textureSize, not the texture itself, so both must agree for
-        // every painted pixel to land in a cell.
+        // Grid dimensions come from textureSize, the texture's own size, so every painted pixel
+        // lands in a cell.
         paintedGrid = new bool[gridW, gridH];
 
         submitbtn.interactable = false;

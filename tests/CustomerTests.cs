@@ -46,6 +46,11 @@ public class CustomerTests : ShopTest
         Assert.InRange(scene.stage.transform.position.x, 0.5f, 1.5f);
 
         Run(0.6f);
+        Assert.Equal(CharacterStageManager.MovementState.MovingToExit, scene.stage.currentState);
+        Assert.InRange(scene.stage.transform.position.x, 1.5f, 1.7f);
+        Assert.Same(before[0], h.eyeRenderer.sprite);
+
+        Run(1);
         Assert.Equal(CharacterStageManager.MovementState.MovingToMiddle, scene.stage.currentState);
         Assert.InRange(scene.stage.transform.position.x, -2.5f, -2f);
         Assert.False(mask.activeSelf);
@@ -150,11 +155,20 @@ public class CustomerTests : ShopTest
     }
 
     [Fact]
-    public void AnEmptyPhrasePoolGivesAPlaceholder()
+    public void EmptyPoolsGiveAPlaceholder()
     {
         CustomerData d = scene.data;
         d.happyPhrases = d.angryPhrases = d.sadPhrases = d.shyPhrases = d.pokerFacePhrases = d.surprisedPhrases = new string[0];
         Assert.StartsWith("... ", scene.generator.GenerateFullRequest());
+
+        d.names = d.startingLines = d.endingLines = new string[0];
+        Run(3);
+        Assert.Equal("...", scene.dialogue.lines[0]);
+        Assert.Equal("...", scene.dialogue.dialogueTextContentComponent.text);
+        Assert.Equal("", scene.dialogue.dialogueSpeakerNameTextComponent.text);
+        scene.dialogue.TriggerFarewell();
+        Run(2);
+        Assert.Equal("...", scene.dialogue.dialogueTextContentComponent.text);
     }
 
     [Fact]

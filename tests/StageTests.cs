@@ -56,6 +56,16 @@ public class StageTests : ShopTest
     }
 
     [Fact]
+    public void PaintingFollowsTheTextureSizeSetOnThePainter()
+    {
+        scene.painter.textureSize = 512;
+        MaskPainter p = StartPainting();
+        Assert.Equal(512, p.drawImage.texture.width);
+        PaintDetectionArea();
+        Assert.Equal("100%  Success!", p.percentageText.text);
+    }
+
+    [Fact]
     public void ShootingCountsHitsOnTheTargetNotMissesAndTheLastHitMovesOn()
     {
         StartPainting();
