@@ -17,7 +17,7 @@ public class CarveQualitySystem : MonoBehaviour
     {
         // Rewritten every frame, so any text set elsewhere, such as by GetQualityScore, lasts one
         // frame at most.
-        qualityScoreForCarving.text = "Current Mask Quality: " + ((float)quality / (float)maxQuality * 100f).ToString() + "%";
+        qualityScoreForCarving.text = "Current Mask Quality: " + ((float)quality / maxQuality * 100f).ToString() + "%";
     }
 
     public void EnableQualityScoreText()
@@ -52,8 +52,8 @@ public class CarveQualitySystem : MonoBehaviour
 
     public float GetQualityScore()
     {
-        qualityScoreForCarving.text = "Current Mask Quality: " + ((float)quality / (float)maxQuality).ToString();
-        return (float)quality / (float)maxQuality;
+        qualityScoreForCarving.text = "Current Mask Quality: " + ((float)quality / maxQuality).ToString();
+        return (float)quality / maxQuality;
     }
 
     public void ResetQuality()
