@@ -176,7 +176,7 @@ public class PenController : MonoBehaviour
         if (!collision.gameObject.CompareTag("Wall")) return;
         // Ignoring new wall contacts during a bounce stops the bounce velocity from being
         // recomputed on every contact of the same hit.
-        if (bounceTimeLeft > 0f) return;;
+        if (bounceTimeLeft > 0f) return;
 
 
         Vector2 hitNormal = collision.contacts[0].normal;

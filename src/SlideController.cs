@@ -131,7 +131,7 @@ public class SlideController : MonoBehaviour
     /// Runs separately from the Update-driven state: it does not check or set sliding, so running
     /// it alongside SlideOnce makes both write the position.
     /// </summary>
-    public System.Collections.IEnumerator SlideRoutine(float distance, float duration)
+    public IEnumerator SlideRoutine(float distance, float duration)
     {
         speedBlur?.Show();
         fovPunch?.PunchIn();

@@ -40,7 +40,7 @@ public class SnakeTunnelGenerator : MonoBehaviour
     {
 
         // 1. Roll the actual dice within the allowed range
-        actualStart = new Vector2Int(startX, UnityEngine.Random.Range(startYRange.x, startYRange.y + 1));
+        actualStart = new Vector2Int(startX, Random.Range(startYRange.x, startYRange.y + 1));
         actualEnd = new Vector2Int(endX, Random.Range(endYRange.x, endYRange.y + 1));
 
         // Find a path that isn't a straight line
