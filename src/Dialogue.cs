@@ -199,11 +199,6 @@ public class Dialogue : MonoBehaviour
         if (index < lines.Length - 1)
         {
             index++;
-            // The request line only starts typing here; TypeLine marks it shown once it is fully visible
-            if (currentState == DialogueState.GreetingWithRequest && index == 1)
-            {
-                IsRequestShown = false;
-            }
             dialogueTextContentComponent.text = string.Empty;
             StartCoroutine(TypeLine());
         }
